@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class StartSceneChange : MonoBehaviour
+{
+    [SerializeField] private int sceneToChange;
+
+    private void Start()
+    {
+        SceneManager.LoadScene(sceneToChange);
+    }
+}
