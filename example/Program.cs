@@ -61,7 +61,7 @@ public static class Program
                           $", camera at {GameObject.Find("MainCamera")?.transform.position}");
         foreach (var text in Object.FindObjectsOfType<TextMeshProUGUI>())
         {
-            Console.WriteLine($"   {text.gameObject.name}: {text.text.Split("<color")[0]}");
+            Console.WriteLine($"   {text.gameObject.name}: {Visible(text)}");
         }
 
         foreach (var slider in Object.FindObjectsOfType<Slider>())
@@ -85,4 +85,6 @@ public static class Program
         var fire = GameObject.Find("Fire") != null ? "; the fire burns" : "";
         Console.WriteLine($"   plants: {string.Join(", ", plants)}{fire}; score {score?.ScoreValue}");
     }
+
+    public static string Visible(TextMeshProUGUI text) => text.text.Split("<color")[0];
 }

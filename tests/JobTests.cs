@@ -51,8 +51,7 @@ public class JobTests
 
     private static bool Shown(string name) => GameObject.Find(name) != null;
 
-    private static string Text(string name) =>
-        GameObject.Find(name).GetComponent<TextMeshProUGUI>().text.Split("<color")[0];
+    private static string Text(string name) => Program.Visible(GameObject.Find(name).GetComponent<TextMeshProUGUI>());
 
     private static Transform Reach(PlantController plant, CharacterType kind)
     {
