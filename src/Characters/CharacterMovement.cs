@@ -165,7 +165,7 @@ namespace Characters
                     putInFireObject.SetActive(true);
                     SoundPlayer.Instance.Play(SoundType.FireBlowNoise, transform.position);
 
-                    ((GameManagerController)_gameManager).GetComponent<ScoreManager>().ScoreValue += 1;
+                    _gameManager.GetComponent<ScoreManager>().ScoreValue += 1;
                 }
             }
             else

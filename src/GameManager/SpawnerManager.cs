@@ -34,7 +34,7 @@ namespace GameManager
                 if (_angrinessSlider != null)
                 {
                     bossAngriness = _spawners.Where(spawner => !spawner.Occupied).ToList().Count /
-                                    ((float)_spawners.Length - _spawners.Length * 0.2f);
+                                    (_spawners.Length - _spawners.Length * 0.2f);
                     bossAngriness = 1 - bossAngriness;
                     _angrinessSlider.value = bossAngriness;
 
