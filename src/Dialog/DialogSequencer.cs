@@ -13,8 +13,7 @@ namespace Dialog
         public IEnumerator SequenceString(string text, TextMeshProUGUI textMeshProUGUI, float speed = .1f,
             GameManager.SoundType? soundType = null)
         {
-            int textLength = text.Length;
-            for (int i = 0; i <= textLength; i++)
+            for (int i = 0; i <= text.Length; i++)
             {
                 yield return new WaitForSeconds(speed);
                 if (soundType.HasValue)

@@ -14,8 +14,7 @@ namespace Plants
 
         void Start()
         {
-            var randomValue = Random.Range(0, 3);
-            plantType = (Characters.CharacterMovement.CharacterType)randomValue;
+            plantType = (Characters.CharacterMovement.CharacterType)Random.Range(0, 3);
 
             _spriteRenderer = GetComponent<SpriteRenderer>();
             if (plantSprites.Length != 0)
