@@ -50,10 +50,10 @@ namespace GameManager
                 _spawnTimer += Time.deltaTime;
                 if (_spawnTimer > _timeUntilNextSpawn)
                 {
-                    var spawner = _spawners.Where(spawner => !spawner.Occupied).ToList();
-                    if (spawner.Count > 0)
+                    var freeSpawners = _spawners.Where(spawner => !spawner.Occupied).ToList();
+                    if (freeSpawners.Count > 0)
                     {
-                        spawner[Random.Range(0, spawner.Count)].Spawn();
+                        freeSpawners[Random.Range(0, freeSpawners.Count)].Spawn();
                     }
 
                     _spawnTimer = 0;
